@@ -1,0 +1,23 @@
+using System;
+using System.IO;
+using UnityEngine;
+
+/// <summary>
+/// Starts the game on the data folder named by KICKHERO_DATA and reads commands, one a line,
+/// until the input ends or the game quits.
+/// </summary>
+public static class Program
+{
+    public static void Main()
+    {
+        string dataFolder = Environment.GetEnvironmentVariable("KICKHERO_DATA") ?? Path.Combine(Path.GetTempPath(), "kickhero-data");
+        GameScene.Launch(dataFolder);
+
+        string line;
+        while (!EngineHost.quitRequested && (line = Console.ReadLine()) != null)
+        {
+            string output = Commands.Run(line);
+            if (!string.IsNullOrEmpty(output)) Console.WriteLine("> " + output);
+        }
+    }
+}
