@@ -114,6 +114,7 @@ public class BallManager : MonoBehaviour
                     returnHeightType = ReturnHeightType.Bottom;
                     break;
             }
+            silhouetteObject.transform.localPosition = silhouetteLocalPos;
 
             float _ballSpeed = 0;
             float _ballPositionX = transform.position.x;
@@ -201,6 +202,7 @@ public class BallManager : MonoBehaviour
 
             enemyStat.BossHit();
         }
+        silhouetteObject.transform.localPosition = silhouetteLocalPos;
 
         // This random value is always replaced by the area value below.
         float _ballSpeed = Random.Range(ballSpeedMin, ballSpeedMax);

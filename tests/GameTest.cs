@@ -80,6 +80,9 @@ public abstract class GameTest : IDisposable
         return shown;
     }
 
+    /// <summary>A perfect kick: the ball passes the judge line, reaches the perfect zone and the player taps.</summary>
+    protected const string PerfectKick = "enter Judge Ball\nenter Perfect Ball\ntap";
+
     /// <summary>Launches, waits for the intro, passes the tutorial and starts a game.</summary>
     protected void StartPlaying()
     {
@@ -89,6 +92,8 @@ public abstract class GameTest : IDisposable
 
     protected static T Scene<T>() where T : Component { return (T)EngineHost.FindComponent(typeof(T)); }
     protected static GameObject Find(string name) { return EngineHost.Find(name); }
+    protected static string Label(string name) { return Find(name).GetComponent<UnityEngine.UI.Text>().text; }
+    protected static System.Collections.Generic.List<string> Triggers(string name) { return Find(name).GetComponent<Animator>().triggers; }
     protected string TablePath(string name) { return Path.Combine(dataFolder, "PD" + name + ".pdd"); }
 
     protected static object Field(object target, string name) { return target.GetType().GetField(name, All).GetValue(target); }
