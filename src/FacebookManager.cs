@@ -41,7 +41,7 @@ public class FacebookManager : MonoBehaviour {
 
     void LoginCallback(FBResult result)
     {
-        if (result.Error != null)
+        if (result.Error == null)
         {
             Debug.Log("Logged In");
         }

@@ -90,6 +90,21 @@ public abstract class GameTest : IDisposable
         Run("wait 4\ncall TouchManager.StartGame\ncall PopupManager.ClosePopup\ncall TouchManager.StartGame");
     }
 
+    /// <summary>Stores the bundled costume table with these coins and this costume worn, before a launch.</summary>
+    protected void StoreCostumes(int coins, int worn = 0)
+    {
+        Directory.CreateDirectory(dataFolder);
+        string bundled = Path.Combine(AppContext.BaseDirectory, "Resources", "DataStorage", "CostumeData.txt");
+        File.WriteAllLines(TablePath("CostumeData"), File.ReadAllLines(bundled).Select(line =>
+        {
+            string[] fields = line.Split('\t');
+            if (fields[0] == "0") fields[2] = coins.ToString();
+            if (fields[0] == "2" && worn != 0) fields[2] = "False";
+            if (fields[0] == (worn + 2).ToString()) fields[2] = "True";
+            return string.Join("\t", fields);
+        }));
+    }
+
     protected static T Scene<T>() where T : Component { return (T)EngineHost.FindComponent(typeof(T)); }
     protected static GameObject Find(string name) { return EngineHost.Find(name); }
     protected static string Label(string name) { return Find(name).GetComponent<UnityEngine.UI.Text>().text; }
