@@ -16,8 +16,15 @@ public static class Program
         string line;
         while (!EngineHost.quitRequested && (line = Console.ReadLine()) != null)
         {
-            string output = Commands.Run(line);
-            if (!string.IsNullOrEmpty(output)) Console.WriteLine("> " + output);
+            try
+            {
+                string output = Commands.Run(line);
+                if (!string.IsNullOrEmpty(output)) Console.WriteLine("> " + output);
+            }
+            catch (Exception e)
+            {
+                Console.WriteLine("> cannot do that: " + e.Message);
+            }
         }
     }
 }
