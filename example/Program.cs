@@ -3,14 +3,14 @@ using System.IO;
 using UnityEngine;
 
 /// <summary>
-/// Starts the game on the data folder named by KICKHERO_DATA and reads commands, one a line,
+/// Starts the game on the data folder named by GAME_DATA and reads commands, one a line,
 /// until the input ends or the game quits.
 /// </summary>
 public static class Program
 {
     public static void Main()
     {
-        string dataFolder = Environment.GetEnvironmentVariable("KICKHERO_DATA") ?? Path.Combine(Path.GetTempPath(), "kickhero-data");
+        string dataFolder = Environment.GetEnvironmentVariable("GAME_DATA") ?? Path.Combine(Path.GetTempPath(), "game-data");
         GameScene.Launch(dataFolder);
 
         string line;

@@ -19,7 +19,7 @@ public abstract class GameTest : IDisposable
 {
     const BindingFlags All = BindingFlags.Instance | BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public;
 
-    protected string dataFolder = Path.Combine(Path.GetTempPath(), "kickhero-test-" + Guid.NewGuid().ToString("N"));
+    protected string dataFolder = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
 
     class FreshLoad : AssemblyLoadContext
     {

@@ -14,7 +14,7 @@ public class LaunchTests : GameTest
             Assert.True(File.Exists(TablePath(table)), table);
         Assert.Equal("0", Scene<GameManager>().bestScoreText.text);
         Assert.Equal("0", Scene<UIManager>().coinText.text);
-        Assert.Equal("Thanks for playing Kick Hero!", Scene<GameManager>().creditText.text);
+        Assert.Equal("Thanks for playing!", Scene<GameManager>().creditText.text);
         Assert.Equal("Normal", Scene<PlayerManager>().pAnimator.runtimeAnimatorController.name);
         Assert.True(Find("Door").GetComponent<Animation>().isPlaying);
         Assert.Equal(7f, Find("IntroBottom").GetComponent<Rigidbody2D>().velocity.x);

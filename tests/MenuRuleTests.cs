@@ -100,7 +100,7 @@ public class MenuRuleTests : GameTest
         Directory.CreateDirectory(dataFolder);
         File.WriteAllText(TablePath("TextData"), "");
         Launch();
-        Assert.Equal("Thanks for playing Kick Hero!", Label("CreditText"));
+        Assert.Equal("Thanks for playing!", Label("CreditText"));
         Assert.StartsWith("textID\teng", File.ReadAllText(TablePath("TextData")));
     });
 }

@@ -85,7 +85,7 @@ public class MenuTests : GameTest
     {
         Launch();
         Run("wait 0.1\ncall PopupManager.OpenPopup RATING");
-        Assert.Equal(new[] { "RATE KICK HERO", "Enjoying Kick Hero?\nPlease give it a rating.", "CANCEL", "RATE", "DON'T ASK AGAIN" },
+        Assert.Equal(new[] { "RATE THIS GAME", "Enjoying the game?\nPlease give it a rating.", "CANCEL", "RATE", "DON'T ASK AGAIN" },
             new[] { "Title", "Content", "Button1", "Button2", "Button3" }.Select(s => Label("RatingPopup" + s)));
         Run("call RatingManager.NoMoreRating\ncall PopupManager.ClosePopup");
         for (int i = 0; i < 12; i++) Run("call RatingManager.CheckRating");
@@ -150,7 +150,7 @@ public class MenuTests : GameTest
         Assert.True(FB.IsLoggedIn);
         Assert.DoesNotContain(EngineHost.log, l => l.StartsWith("[Facebook] feed"));
         Run("call SDKManager.CallFacebookFeed\ncall FacebookManager.TakeScreenshot\nwait 0.1");
-        Assert.Contains(EngineHost.log, l => l.StartsWith("[Facebook] feed: KickHero : BestScore 0 Hits"));
+        Assert.Contains(EngineHost.log, l => l.StartsWith("[Facebook] feed: ") && l.Contains(" : BestScore 0 Hits |"));
         Assert.Contains(EngineHost.log, l => l.StartsWith("[Facebook] POST me/photos: image=InteractiveConsole.png"));
 
         Assert.True(Everyplay.IsRecording());

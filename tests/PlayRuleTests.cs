@@ -189,7 +189,7 @@ public class PlayRuleTests : GameTest
         }
         Assert.Equal(new[] { "skipOnVideo", "gameresultvideo" }, Advertisement.shown);
         Assert.True(Find("RatingPopup").activeSelf);
-        Assert.Equal("RATE KICK HERO", Label("RatingPopupTitle"));
+        Assert.Equal("RATE THIS GAME", Label("RatingPopupTitle"));
         Assert.Single(EngineHost.log, l => l.StartsWith("[Chartboost]"));
     });
 }
