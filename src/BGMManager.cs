@@ -92,9 +92,8 @@ public class BGMManager : MonoBehaviour
                 break;
 
             case BGMType.BOSS:
-                // Checks audioSource.clip, which this case never changes, so each BOSS call
-                // repeats the setup and starts another fade.
-                if (audioSource.clip != bossClip)
+                // The boss track that already plays is not restarted and gets no second fade.
+                if (nowPlayType != NowPlayType.BOSS)
                 {
                     Debug.Log("play bgm - boss");
                     nowPlayType = NowPlayType.BOSS;

@@ -213,9 +213,9 @@ public class BallManager : MonoBehaviour
         else if (_ballPositionX < 2.2f)
             _ballSpeed = area2Speed;
         else if (_ballPositionX < 4.4f)
-            _ballSpeed = area2Speed;
-        else if (_ballPositionX < 6.6f)
             _ballSpeed = area3Speed;
+        else if (_ballPositionX < 6.6f)
+            _ballSpeed = area4Speed;
         else
             _ballSpeed = area5Speed;
 

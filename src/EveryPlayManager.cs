@@ -13,11 +13,17 @@ public class EveryPlayManager : MonoBehaviour {
 
     private void Awake()
     {
-        // Subscribed in Awake and never removed, so each scene load adds one more handler to the
+        // Subscribed in Awake and removed in OnDestroy, so a scene load leaves one handler on the
         // static event.
         Everyplay.FaceCamRecordingPermission += FaceCamRecordingPermission;
         int wantBtSize = Screen.height / 32;
         instance = this;
+    }
+
+    private void OnDestroy()
+    {
+        Everyplay.FaceCamRecordingPermission -= FaceCamRecordingPermission;
+        Everyplay.UploadDidComplete -= HandleUploadDidComplete;
     }
 	
     public bool isRecEveryPlay()
@@ -57,8 +63,8 @@ public class EveryPlayManager : MonoBehaviour {
        
         Everyplay.ShowSharingModal();
 
-        // Subscribed on every upload call, so repeated shares run the handler once for each call
-        // made.
+        // Removed before it is added, so repeated shares run the handler once.
+        Everyplay.UploadDidComplete -= HandleUploadDidComplete;
         Everyplay.UploadDidComplete += HandleUploadDidComplete;
     }
 

@@ -126,6 +126,7 @@ public class GLManager{
 			tableList = LoadFileFromResources(fileName);
 			if (string.IsNullOrEmpty(tableList)) {
 				Debug.Log("GLManager.LoadForBase : Can't Read Init Data( " + fileName + " )");
+				tableList = string.Empty;
 			}
             SaveCSVToStorage(fileName, tableList);
 		}

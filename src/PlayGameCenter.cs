@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
 using System.Runtime.InteropServices;
+using System.Collections.Generic;
 
 /// <summary>
 /// Signs in to Google Play Games and sends achievement progress and leaderboard scores through
@@ -82,6 +83,9 @@ public class PlayGameCenter : MonoBehaviour
     };
 
     public bool isLogIn;
+
+    // Achievements whose report failed; CheckAchieve sends them again.
+    List<AchieveType> failedAchieves = new List<AchieveType>();
 
     [DllImport("__Internal")]
     private static extern void _ReportAchievement(string achievementID, float progress);
@@ -174,7 +178,14 @@ public class PlayGameCenter : MonoBehaviour
     public void CheckAchieve(CheckAchiveType cAchieveType)
     {
         // Counters and one-time flags are kept on GameManager; each case changes them before
-        // reporting, so a report that fails is not sent again.
+        // reporting, so a report that fails is kept and sent again on the next check.
+        List<AchieveType> retryAchieves = failedAchieves;
+        failedAchieves = new List<AchieveType>();
+        foreach (AchieveType aType in retryAchieves)
+        {
+            GetAchieve(aType);
+        }
+
         switch (cAchieveType)
         {
             case CheckAchiveType.DEAD:
@@ -203,8 +214,8 @@ public class PlayGameCenter : MonoBehaviour
                 break;
 
             case CheckAchiveType.DEAD_FRONT:
-                // The flag lets the unlock be sent at most once per value GameManager keeps for
-                // it.
+                // The flag lets the unlock be asked for at most once per value GameManager keeps
+                // for it.
                 if (!GameManager.instance.deadFront)
                 {
                     GameManager.instance.deadFront = true;
@@ -377,6 +388,7 @@ public class PlayGameCenter : MonoBehaviour
             else
             {
                 Debug.Log("fail ahievementId");
+                failedAchieves.Add(aType);
             }
         });
     }

@@ -68,7 +68,7 @@ public class PopupManager : MonoBehaviour {
             }
         }
 
-        if(Input.GetKeyDown(KeyCode.C))
+        if(Input.GetKeyDown(KeyCode.C) && isShowPopup == false)
         {
             OpenPopup(PopupType.COSTUME);
         }

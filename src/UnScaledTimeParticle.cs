@@ -27,10 +27,14 @@ public class UnScaledTimeParticle : MonoBehaviour
 	public void Play ()
 	{
 		isPlay = true;
-		// Each Play starts a new coroutine; calling it while one is already running makes two of
-		// them step the particles.
+		// Each Play starts the systems from their beginning and replaces a coroutine that is
+		// still running, so only one of them steps the particles.
 		lastTime = Time.realtimeSinceStartup;
 		delTime = 0;
+		for (int i = 0; i < particles.Length; i++) {
+			particles [i].Simulate (0, true, true);
+		}
+		StopAllCoroutines ();
 		StartCoroutine (CoPlay ());
 	}
 

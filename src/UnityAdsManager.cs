@@ -80,8 +80,8 @@ public class UnityAdsManager : MonoBehaviour
     
 	IEnumerator ShowAdWhenReady ()
 	{
-		// If no ad is ready, waitAds is set so the next AdsCheck tries again.
-		if (!Advertisement.isReady ()) {
+		// If the placement to show is not ready, waitAds is set so the next AdsCheck tries again.
+		if (!Advertisement.isReady (_canSkip ? zoneSkipID : zoneID)) {
 			waitAds = true;
 			yield break;
 		}

@@ -97,7 +97,8 @@ namespace UnityEngine
 
         public void Play(bool withChildren = true) { isPlaying = true; }
         public void Stop() { isPlaying = false; }
-        public void Clear() { simulatedTime = 0; }
+        /// <summary>Removes the live particles; the system's time stays where it was.</summary>
+        public void Clear() { }
 
         public void Simulate(float t, bool withChildren, bool restart)
         {
@@ -106,7 +107,7 @@ namespace UnityEngine
 
         public override string ToString()
         {
-            return string.Format("particles {0}, simulated {1:0.00} s", isPlaying ? "playing" : "stopped", simulatedTime);
+            return string.Format("particles {0}, simulated {1:0.00} of {2:0.00} s", isPlaying ? "playing" : "stopped", simulatedTime, duration);
         }
     }
 

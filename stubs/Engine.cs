@@ -25,6 +25,13 @@ namespace UnityEngine
         {
             EngineHost.Destroy((GameObject)target);
         }
+
+        /// <summary>An object is destroyed as DestroyObject does; an asset such as a texture is released.</summary>
+        public static void Destroy(Object target)
+        {
+            if (target is GameObject) EngineHost.Destroy((GameObject)target);
+            else target.destroyed = true;
+        }
     }
 
     public class GameObject : Object
@@ -114,6 +121,8 @@ namespace UnityEngine
             MethodInfo method = GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
             return StartCoroutine((IEnumerator)method.Invoke(this, null));
         }
+
+        public void StopAllCoroutines() { EngineHost.StopCoroutines(this); }
     }
 
     public class Transform : Component
@@ -295,6 +304,12 @@ namespace UnityEngine
             coroutines.Add(coroutine);
             Step(coroutine);
             return coroutine;
+        }
+
+        internal static void StopCoroutines(MonoBehaviour owner)
+        {
+            foreach (Coroutine coroutine in coroutines.Where(c => c.owner == owner).ToList())
+                Stop(coroutine);
         }
 
         static void Stop(Coroutine coroutine)

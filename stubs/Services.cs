@@ -32,7 +32,7 @@ namespace UnityEngine.Advertisements
             isInitialized = true;
         }
 
-        public static bool isReady() { return isInitialized; }
+        public static bool isReady(string zoneId = null) { return isInitialized; }
 
         public static void Show(string zoneId, ShowOptions options = null)
         {

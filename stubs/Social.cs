@@ -1,6 +1,7 @@
 // Stand-in for Unity's Social API (UnityEngine.Social, UnityEngine.SocialPlatforms) and the Google
 // Play Games plug-in that installs itself as its platform. A local platform: signing in succeeds,
-// reported progress and scores are kept by id, and the UIs print what is kept.
+// reported progress and scores are kept by id (progress only while signed in, else the report
+// fails), and the UIs print what is kept.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -40,8 +41,8 @@ namespace UnityEngine
         public static void ReportProgress(string achievementID, double progress, Action<bool> callback)
         {
             Debug.Log("[Social] achievement " + achievementID + " " + progress);
-            achievements[achievementID] = progress;
-            callback(true);
+            if (localUser.authenticated) achievements[achievementID] = progress;
+            callback(localUser.authenticated);
         }
 
         public static void ReportScore(long score, string board, Action<bool> callback)

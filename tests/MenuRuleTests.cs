@@ -102,5 +102,9 @@ public class MenuRuleTests : GameTest
         Launch();
         Assert.Equal("Thanks for playing!", Label("CreditText"));
         Assert.StartsWith("textID\teng", File.ReadAllText(TablePath("TextData")));
+
+        var args = new object[] { "NoSuchSheet", null, "saveID" };
+        Invoke(typeof(GLManager), "LoadData", args);
+        Assert.Empty((List<Hashtable>)args[1]);
     });
 }

@@ -161,6 +161,8 @@ public class MenuTests : GameTest
         Run("wait 0.1\ncall EveryPlayManager.OpenEveryPlay");
         Assert.False(Find("EveryPlayShare").activeSelf);
         Assert.Contains("[Everyplay] opened", EngineHost.log);
+        Run("call EveryPlayManager.UploadEveryplay\nwait 0.1\ncall GameManager.ReStart\nwait 1.2\ncall EveryPlayManager.UploadEveryplay\nwait 0.1");
+        Assert.Equal(3, EngineHost.log.Count(l => l == "Upload Complete"));
 
         Run("call EveryPlayManager.FaceCamStart\nwait 0.2");
         Assert.True(Everyplay.FaceCamIsSessionRunning());

@@ -159,6 +159,14 @@ public class PlayRuleTests : GameTest
         Assert.Contains("YOUR_ACHIEVEMENT_ID_KICK_100DRIBBLE", Social.achievements.Keys);
         Assert.Contains("YOUR_ACHIEVEMENT_ID_KICK_1000SHOOT", Social.achievements.Keys);
         Assert.Single(EngineHost.log, l => l == "[Social] achievement YOUR_ACHIEVEMENT_ID_KICK_FRONT 100");
+
+        ((LocalUser)Social.localUser).authenticated = false;
+        game.dead = 99;
+        PlayGameCenter.instance.CheckAchieve(PlayGameCenter.CheckAchiveType.DEAD);
+        Assert.DoesNotContain("YOUR_ACHIEVEMENT_ID_KICK_100DEAD", Social.achievements.Keys);
+        Run("call PlayGameCenter.ShowAchievementUI");
+        PlayGameCenter.instance.CheckAchieve(PlayGameCenter.CheckAchiveType.DEAD);
+        Assert.Contains("YOUR_ACHIEVEMENT_ID_KICK_100DEAD", Social.achievements.Keys);
     });
 
     [Fact]

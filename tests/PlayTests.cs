@@ -193,7 +193,10 @@ public class PlayTests : GameTest
 
         Run("enter Judge Ball\ntap\nwait 0.5");
         Assert.Equal(0f, Time.timeScale);
-        Assert.True(Find("PollenParticle0").GetComponent<ParticleSystem>().simulatedTime > 0.4f);
+        var pollen = Find("PollenParticle0").GetComponent<ParticleSystem>();
+        Assert.True(pollen.simulatedTime > 0.4f);
+        Run("wait 2\ncall GameManager.CheckBestScoreMove\nwait 0.5");
+        Assert.Equal(0.5f, pollen.simulatedTime, 2);
     });
 
     [Fact]
