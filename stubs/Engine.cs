@@ -26,11 +26,10 @@ namespace UnityEngine
             EngineHost.Destroy((GameObject)target);
         }
 
-        /// <summary>An object is destroyed as DestroyObject does; an asset such as a texture is released.</summary>
+        /// <summary>An asset such as a texture is released.</summary>
         public static void Destroy(Object target)
         {
-            if (target is GameObject) EngineHost.Destroy((GameObject)target);
-            else target.destroyed = true;
+            target.destroyed = true;
         }
     }
 
