@@ -234,12 +234,11 @@ public class GLManager{
     /// </summary>
     static bool ParseCSVToTableList(string csvText, out List<Hashtable> csvTableList, string firstColumnKey)
     {
-        bool success = true;
         csvTableList = new List<Hashtable>();
         List<string> columnKeyList = new List<string>();
 
         // True when no firstColumnKey is given, so the first non-empty line is the header.
-        bool isCheckReady = string.IsNullOrEmpty(firstColumnKey) == success ? true : false; //처음부터 시작하면 true인 상태로 만들어준다.
+        bool isCheckReady = string.IsNullOrEmpty(firstColumnKey); //처음부터 시작하면 true인 상태로 만들어준다.
 
         // "." does not match "\n", so blank lines are skipped. A trailing "\r" stays in the match
         // and is stripped per field below.
@@ -327,8 +326,6 @@ public class GLManager{
 	public static void SaveData()
     {
 
-        bool isTrue = true;
-
         // Only a strictly higher score is reported and stored; a tie is not.
         if (GameManager.instance.score > GameManager.instance.bestScore)
         {
@@ -353,7 +350,7 @@ public class GLManager{
             GLManager.saveDataTableList[1]["saveValue"] = "Off";
         }
         else
-        if (setTemp == isTrue)
+        if (setTemp == true)
         {
             GLManager.saveDataTableList[1]["saveValue"] = "On";
         }
@@ -372,7 +369,7 @@ public class GLManager{
             GLManager.saveDataTableList[3]["saveValue"] = "False";
         }
         else
-        if (setTemp == isTrue)
+        if (setTemp == true)
         {
             GLManager.saveDataTableList[3]["saveValue"] = "True";
         }
@@ -384,7 +381,7 @@ public class GLManager{
             GLManager.saveDataTableList[4]["saveValue"] = "False";
         }
         else
-        if (setTemp == isTrue)
+        if (setTemp == true)
         {
             GLManager.saveDataTableList[4]["saveValue"] = "True";
         }
@@ -400,7 +397,7 @@ public class GLManager{
             GLManager.saveDataTableList[7]["saveValue"] = "False";
         }
         else
-        if (setTemp == isTrue)
+        if (setTemp == true)
         {
             GLManager.saveDataTableList[7]["saveValue"] = "True";
         }
@@ -412,7 +409,7 @@ public class GLManager{
             GLManager.saveDataTableList[8]["saveValue"] = "False";
         }
         else
-        if (setTemp == isTrue)
+        if (setTemp == true)
         {
             GLManager.saveDataTableList[8]["saveValue"] = "True";
         }
@@ -424,7 +421,7 @@ public class GLManager{
             GLManager.saveDataTableList[9]["saveValue"] = "False";
         }
         else
-        if (setTemp == isTrue)
+        if (setTemp == true)
         {
             GLManager.saveDataTableList[9]["saveValue"] = "True";
         }
@@ -436,7 +433,7 @@ public class GLManager{
             GLManager.saveDataTableList[10]["saveValue"] = "False";
         }
         else
-        if (setTemp == isTrue)
+        if (setTemp == true)
         {
             GLManager.saveDataTableList[10]["saveValue"] = "True";
         }
@@ -448,7 +445,7 @@ public class GLManager{
             GLManager.saveDataTableList[11]["saveValue"] = "False";
         }
         else
-        if (setTemp == isTrue)
+        if (setTemp == true)
         {
             GLManager.saveDataTableList[11]["saveValue"] = "True";
         }
@@ -460,7 +457,7 @@ public class GLManager{
             GLManager.saveDataTableList[13]["saveValue"] = "False";
         }
         else
-        if (setTemp == isTrue)
+        if (setTemp == true)
         {
             GLManager.saveDataTableList[13]["saveValue"] = "True";
         }
