@@ -16,7 +16,6 @@ public class EveryPlayManager : MonoBehaviour {
         // Subscribed in Awake and removed in OnDestroy, so a scene load leaves one handler on the
         // static event.
         Everyplay.FaceCamRecordingPermission += FaceCamRecordingPermission;
-        int wantBtSize = Screen.height / 32;
         instance = this;
     }
 
