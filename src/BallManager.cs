@@ -80,9 +80,9 @@ public class BallManager : MonoBehaviour
             }
 
             // Random.Range on ints leaves out the top value, so this picks 1, 2 or 3.
-            int _rByte = Random.Range(1, 4);
+            int _randomHeight = Random.Range(1, 4);
 
-            switch (_rByte)
+            switch (_randomHeight)
             {
                 case 1:
                     // Every case first assigns a y and then overwrites it: a PERFECT kick lands
@@ -167,9 +167,9 @@ public class BallManager : MonoBehaviour
         }
         else
         {
-            int _rByte = Random.Range(1, 4);
+            int _randomHeight = Random.Range(1, 4);
 
-            switch (_rByte)
+            switch (_randomHeight)
             {
                 case 1:
                     perfectPos.y = -0.5f;

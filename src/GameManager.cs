@@ -112,12 +112,12 @@ public class GameManager : MonoBehaviour {
     {
         List<Hashtable> rowTableList = GLManager.saveDataTableList;
 
-        string columns = string.Empty;
+        string saveName = string.Empty;
         string valueStr = string.Empty;
         for (int i = 0; i < rowTableList.Count; i++)
         {
-            columns = rowTableList[i]["saveName"].ToString();
-            switch (columns)
+            saveName = rowTableList[i]["saveName"].ToString();
+            switch (saveName)
             {
                 case "dead":
                     dead = int.Parse(rowTableList[i]["saveValue"].ToString());
