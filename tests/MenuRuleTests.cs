@@ -5,7 +5,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The rules that the menu jobs rest on, and the tables behind them.</summary>
+/// <summary>The rules that the menus rest on, and the tables behind them.</summary>
 public class MenuRuleTests : GameTest
 {
     [Fact]

@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.Advertisements;
 using Xunit;
 
-/// <summary>The menu, popup and service jobs, each from the example's commands.</summary>
+/// <summary>The menus, popups and services, each from the example's commands.</summary>
 public class MenuTests : GameTest
 {
     [Fact]

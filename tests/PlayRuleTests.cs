@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.Advertisements;
 using Xunit;
 
-/// <summary>The rules that the play jobs rest on.</summary>
+/// <summary>The rules that play rests on.</summary>
 public class PlayRuleTests : GameTest
 {
     [Fact]

@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The play jobs, each from the example's commands, as a player would try them.</summary>
+/// <summary>Play, from the example's commands, as a player would try it.</summary>
 public class PlayTests : GameTest
 {
     [Fact]
